@@ -1,0 +1,6 @@
+namespace JTool.Media.Players;
+
+/// <summary>
+/// The delegate that is attached to <see cref="IPlayer.StateChanged"/> event.
+/// </summary>
+public delegate void PlayerStateChangedHandler(object sender, StateChangedEventArgs e);

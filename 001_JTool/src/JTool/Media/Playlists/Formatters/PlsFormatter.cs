@@ -1,0 +1,51 @@
+namespace JTool.Media.Playlists.Formatters
+{
+    /// <summary>
+    /// Represent a museArc Playlist(*.pls) wrapper.
+    /// </summary>
+    public class PlsFormatter : IFormatter
+    {
+        /// <inheritdoc/>
+        public string FormatName => "museArc Playlist";
+
+        /// <inheritdoc/>
+        public bool Export(string path, IEnumerable<string> list, bool overwrite = false)
+        {
+            if (File.Exists(path) && !overwrite) {
+                return false;
+            }
+
+            var i = 0;
+            using var writer = new StreamWriter(path);
+            writer.WriteLine("[playlist]");
+            foreach (var item in list) {
+                // Numbering starts at 1, so after the loop i equals the number of entries written.
+                writer.WriteLine($"File{++i}={item}");
+            }
+
+            writer.WriteLine($"NumberOfEntries={i}\nVersion=2");
+
+            return true;
+        }
+        /// <inheritdoc/>
+        public IEnumerable<string> Import(string path)
+        {
+            using var reader = new StreamReader(path);
+            List<string> list = [];
+            while (!reader.EndOfStream) {
+                var flag = reader.ReadLine()?.Trim();
+                if (string.IsNullOrWhiteSpace(flag) is false && flag.StartsWith("File", StringComparison.CurrentCultureIgnoreCase)) {
+                    var tmp = flag.Split('=');
+                    // Lines with more than one '=' are skipped, so a path containing '=' is lost.
+                    // Lines starting with "File" also match NumberOfEntries only if their prefix
+                    // is File, so other keys are ignored.
+                    if (tmp.Length == 2) {
+                        list.Add(tmp[1]);
+                    }
+                }
+            }
+
+            return list;
+        }
+    }
+}

@@ -1,0 +1,121 @@
+using RalnoBex.ViewModels;
+using JTool.Helpers;
+
+namespace RalnoBex.Settings
+{
+    /// <summary>
+    /// Json檔設定
+    /// </summary>
+    public class Setting
+    {
+        /// <summary>
+        /// 外觀設定
+        /// </summary>
+        public AppearanceSetting Appearance { get; set; } = new AppearanceSetting();
+
+        /// <summary>
+        /// 一般設定
+        /// </summary>
+        public GeneralSetting General { get; set; } = new GeneralSetting();
+
+        /// <summary>
+        /// 歌詞設定
+        /// </summary>
+        public LyricSetting Lyric { get; set; } = new LyricSetting();
+
+        /// <summary>
+        /// 通知設定
+        /// </summary>
+        public NotifierSetting Notifier { get; set; } = new NotifierSetting();
+
+        /// <summary>
+        /// 播放器設定
+        /// </summary>
+        public PlayerSetting Player { get; set; } = new PlayerSetting();
+
+        /// <summary>
+        /// 播放表設定
+        /// </summary>
+        public PlaylistSetting Playlist { get; set; } = new PlaylistSetting();
+        
+        /// <summary>
+        /// 介面設定
+        /// </summary>
+        public UiSetting Ui { get; set; } = new UiSetting();
+
+        /// <summary>
+        /// Builds the whole live model from the saved file; nested sections use their own explicit
+        /// conversions.
+        /// </summary>
+        public static explicit operator MainModel(Setting s)
+        {
+            var s1 = s.Player;
+            // Player settings are split: display and path values go on MainModel itself, audio
+            // values on a new PlayerHelper.
+            var m = new MainModel()
+            {
+                BookmarkPath = s1.BookmarkPath,
+                FileSystemDrive = s1.FileSystemDrive,
+                FileSystemPath = s1.FileSystemPath,
+                TimeFormatDisplayHour = s1.DisplayHour,
+                TimeFormatDecimalPlaces = s1.DisplayDecimalPlaces,
+                IconSet = s.General.IconSet,
+                Language = s.General.Language,
+                Appearance = (AppearanceModel)s.Appearance,
+                Debug = new DebugModel()
+                {
+                    OutputLog = s.General.OutputLog,
+                    SystemUsageFilter = s.General.SystemUsageFilter
+                },
+                Lyric = (LyricModel)s.Lyric,
+                Notifier = (NotifierModel)s.Notifier,
+                Player = new PlayerHelper(Global.Player)
+                {
+                    Balance = s1.Balance,
+                    Speed = s1.PlaySpeed,
+                    Volume = s1.Volume,
+                },
+                Playlist = (PlaylistModel)s.Playlist,
+                Ui = (UiModel)s.Ui
+            };
+            return m;
+        }
+
+        /// <summary>
+        /// Inverse of the conversion above; each field written there must be read back here, or it
+        /// resets to its default on save.
+        /// </summary>
+        public static explicit operator Setting(MainModel m)
+        {
+            var m1 = m.Player;
+            // General fields are gathered from both MainModel and its Debug model.
+            var s = new Setting()
+            {
+                Appearance = (AppearanceSetting)m.Appearance,
+                General = new GeneralSetting()
+                {
+                    IconSet = m.IconSet,
+                    Language = m.Language,
+                    OutputLog = m.Debug.OutputLog,
+                    SystemUsageFilter = m.Debug.SystemUsageFilter
+                },
+                Lyric = (LyricSetting)m.Lyric,
+                Notifier = (NotifierSetting)m.Notifier,
+                Player = new PlayerSetting()
+                {
+                    BookmarkPath = m.BookmarkPath,
+                    FileSystemDrive = m.FileSystemDrive,
+                    FileSystemPath = m.FileSystemPath,
+                    DisplayHour = m.TimeFormatDisplayHour,
+                    DisplayDecimalPlaces = m.TimeFormatDecimalPlaces,
+                    Balance = m1.Balance,
+                    PlaySpeed = m1.Speed,
+                    Volume = m1.Volume
+                },
+                Playlist = (PlaylistSetting)m.Playlist,
+                Ui = (UiSetting)m.Ui
+            };
+            return s;
+        }
+    }
+}

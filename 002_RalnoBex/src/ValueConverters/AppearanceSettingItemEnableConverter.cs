@@ -1,0 +1,31 @@
+using System.Windows.Data;
+
+namespace RalnoBex.ValueConverters
+{
+    /// <summary>
+    /// Parameter names the setting row; the result is whether that row is editable for the chosen
+    /// appearance type.
+    /// </summary>
+    internal class AppearanceSettingItemEnableConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            if (value is not AppearanceType t || parameter is not string s)
+                return false;
+
+            return s switch
+            {
+                nameof(AppearanceType.Theme)          => t == AppearanceType.Theme,
+                nameof(AppearanceType.PrimaryColor)   => t != 0,
+                nameof(AppearanceType.SecondaryColor) => t != 0 && t != AppearanceType.Monochrome,
+                nameof(AppearanceType.LuminanceMode)  => t != 0,
+                _ => false
+            };
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows.Input;
+
+namespace RalnoBex.ValueConverters
+{
+    class ModifierKeyConverter : EnumToRadioButtonConverter<ModifierKeys>
+    {
+    }
+}

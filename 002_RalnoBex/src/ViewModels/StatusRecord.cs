@@ -1,0 +1,3 @@
+namespace RalnoBex.ViewModels;
+
+public record StatusRecord(DateTime Time, string Source, string Message);
