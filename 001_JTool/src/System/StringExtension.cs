@@ -198,7 +198,7 @@ public static class StringExtension
 
     /// <inheritdoc cref="Left(string, int)"/>
     public static ReadOnlySpan<char> LeftAsSpan(this string str, int len)
-        => GetSpan(str, new Range(0, len));
+        => GetSpan(str, new Range(0, Math.Min(len, str.Length)));
 
     /// <summary>
     /// Returns a <see cref="string"/> containing a specified number of characters from the right side of a string.
@@ -209,7 +209,7 @@ public static class StringExtension
 
     /// <inheritdoc cref="Right(string, int)"/>
     public static ReadOnlySpan<char> RightAsSpan(this string str, int len)
-        => GetSpan(str, new Range(^len, ^0));
+        => GetSpan(str, new Range(^Math.Min(len, str.Length), ^0));
 
 
 
