@@ -61,7 +61,10 @@ internal static class Global
     public static JTool.Media.Players.PlayerBase Player { get; }
 
     public static Lazy<DebugWindow> DebugWindow { get; } = new();
+    public static Lazy<ManualColorWindow> ManualColorWindow { get; } = new();
     public static LyricWindow LyricWindow { get; }
+
+    private static System.IO.MemoryMappedFiles.MemoryMappedFile? _handleMap;
 
     /// <summary>
     /// The static constructor runs on first access to Global and needs
@@ -78,6 +81,10 @@ internal static class Global
             InitializeSavedPlaylist();
 
             MainWindowHandle = CreateWindowHook();
+            // A second instance reads this handle in FindTargetWindowHandle; the map lives as long as this process.
+            _handleMap = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateNew(@"RalnoBex4", sizeof(long));
+            using (var accessor = _handleMap.CreateViewAccessor())
+                accessor.Write(0, (long)MainWindowHandle);
             InitializeGlobalHotkey();
         };
 
@@ -111,6 +118,8 @@ internal static class Global
         // none was created.
         if (DebugWindow.IsValueCreated)
             DebugWindow.Value.Dispose();
+        if (ManualColorWindow.IsValueCreated)
+            ManualColorWindow.Value.Dispose();
 
         // The model is saved before it is disposed, so the playlist and settings are written while
         // they are still valid.
@@ -152,7 +161,7 @@ internal static class Global
             if (!string.IsNullOrEmpty(data))
             {
                 if (data.IsPlaylist())
-                    Model.Playlist.Load(data, saveFile: false);
+                    Model.Playlist.Load(data, force: true);
                 else if (data.IsMediaFile())
                     Model.InstantPlay(data);
             }
@@ -172,7 +181,7 @@ internal static class Global
 
         // A saved playlist path that no longer loads is cleared, so the next save does not keep
         // pointing at it.
-        if (!Model.Playlist.Load(Model.Playlist.File!, saveFile: false))
+        if (!Model.Playlist.Load(Model.Playlist.File!, force: true))
             Model.Playlist.File = null;
     }
 

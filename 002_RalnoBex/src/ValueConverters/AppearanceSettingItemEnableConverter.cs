@@ -16,9 +16,9 @@ namespace RalnoBex.ValueConverters
             return s switch
             {
                 nameof(AppearanceType.Theme)          => t == AppearanceType.Theme,
-                nameof(AppearanceType.PrimaryColor)   => t != 0,
-                nameof(AppearanceType.SecondaryColor) => t != 0 && t != AppearanceType.Monochrome,
-                nameof(AppearanceType.LuminanceMode)  => t != 0,
+                "PrimaryColor"                        => t != 0,
+                "SecondaryColor"                      => t != 0 && t != AppearanceType.Monochrome,
+                "LuminanceMode"                       => t != 0,
                 _ => false
             };
         }

@@ -15,7 +15,7 @@ namespace RalnoBex.ValueConverters
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             if (value is null)
-                return 0;
+                return new Thickness(0);
 
             Color? c = null;
 
@@ -27,7 +27,7 @@ namespace RalnoBex.ValueConverters
                 return Binding.DoNothing;
 
             // Only exact Transparent counts, so a colour with alpha 1 still gets a border.
-            return (c.HasValue && c != Colors.Transparent) ? 1 : 0;
+            return new Thickness((c.HasValue && c != Colors.Transparent) ? 1 : 0);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

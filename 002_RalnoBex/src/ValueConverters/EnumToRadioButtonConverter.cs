@@ -33,4 +33,8 @@ namespace RalnoBex.ValueConverters
     internal class LuminanceModeConverter : EnumToRadioButtonConverter<LuminanceMode> { }
 
     internal class LyricModeConverter : EnumToRadioButtonConverter<LyricMode> { }
+
+    internal class RandomModeConverter : EnumToRadioButtonConverter<RandomMode> { }
+
+    internal class LoopModeConverter : EnumToRadioButtonConverter<LoopMode> { }
 }

@@ -35,5 +35,11 @@ namespace RalnoBex.ViewModels
                 return GrayscaleMode.Brightest;
             }
         }
+
+        /// <summary>
+        /// The grey value of a desaturated colour: the middle of its brightest and darkest channels.
+        /// </summary>
+        public static byte GetDesaturateValue(this Color c)
+            => (byte)((Math.Max(c.R, Math.Max(c.G, c.B)) + Math.Min(c.R, Math.Min(c.G, c.B))) / 2);
     }
 }

@@ -129,6 +129,10 @@ public partial class DebugModel : ObservableObject {
     public void WriteLog(string level, string source, string action, string log) {
         if (!OutputLog)
             return;
+
+        // One tab-separated line per record in RalnoBex.log beside the program.
+        System.IO.File.AppendAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "RalnoBex.log"),
+            $"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff}\t{level}\t{source}\t{action}\t{log}{Environment.NewLine}");
     }
 
     [RelayCommand]

@@ -129,7 +129,7 @@ public partial class LyricModel : ObservableObject
     private void LoadLyric()
     {
         var file = Global.Model.CurrentMediaFile;
-        if (Mode is LyricMode.None || file is null)
+        if (Mode is LyricMode.Disabled || file is null)
         {
             Popup("LyricDisabledStatus", NotifyType.Information);
             return;
@@ -143,7 +143,7 @@ public partial class LyricModel : ObservableObject
     [RelayCommand]
     private void SaveLyric()
     {
-        if (Mode is LyricMode.None)
+        if (Mode is LyricMode.Disabled)
         {
             Popup("LyricDisabledStatus", NotifyType.Information);
             return;
@@ -181,7 +181,7 @@ public partial class LyricModel : ObservableObject
         PrimaryText = string.Empty;
         SecondaryText = string.Empty;
 
-        if (Mode is LyricMode.None || string.IsNullOrEmpty(media)) return;
+        if (Mode is LyricMode.Disabled || string.IsNullOrEmpty(media)) return;
 
         var file = media.GetLyricFilename();
         // If the primary file fails to load, no secondary file is tried. IsLyricLoaded then stays

@@ -14,7 +14,7 @@ public partial class PlaylistModel : ObservableObject
     private static readonly AutoFormatter AUTO_FMT = new();
 
     private List<int> _shuffledIndices = [];
-    private int _shufflePointer;
+    private int _shufflePointer = -1;
     private int _currentIndex = -1;
 
     [ObservableProperty]
@@ -137,7 +137,7 @@ public partial class PlaylistModel : ObservableObject
         Items.Clear();
         _currentIndex = -1;
         _shuffledIndices.Clear();
-        _shufflePointer = 0;
+        _shufflePointer = -1;
 
         File = null;
         IsDirty = false;
@@ -302,7 +302,7 @@ public partial class PlaylistModel : ObservableObject
     {
         // Sorting by random keys gives a permutation of 0..Count-1.
         _shuffledIndices = [.. Enumerable.Range(0, Items.Count).OrderBy(_ => Random.Shared.Next())];
-        _shufflePointer = 0;
+        _shufflePointer = -1;
     }
 
     private void ResetState()
