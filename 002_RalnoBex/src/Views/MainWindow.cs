@@ -47,7 +47,24 @@ namespace RalnoBex.Views
             // Setting IsOpen only when closed, so a second click does not reopen a menu already
             // showing.
             if (!o.ContextMenu.IsOpen)
+            {
+                // Opened from code, the menu takes its DataContext from the target only when one is set.
+                o.ContextMenu.PlacementTarget = o;
                 o.ContextMenu.IsOpen = true;
+            }
+        }
+
+        /// <summary>
+        /// Moves the selected playlist item by the step in the menu item's Tag.
+        /// </summary>
+        private void MovePlaylistItem(object sender, RoutedEventArgs e)
+        {
+            int index = this.playlist.SelectedIndex, target = index + int.Parse((string)((FrameworkElement)sender).Tag);
+            if (index < 0 || target < 0 || target >= this.playlist.Items.Count)
+                return;
+
+            Global.Model.Playlist.MoveItemCommand.Execute((index, target));
+            this.playlist.SelectedIndex = target;
         }
 
         /// <summary>
