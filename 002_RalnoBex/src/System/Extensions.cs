@@ -14,6 +14,8 @@ internal static class DoubleExtension
         if (places > 5)
             places = 5;
 
+        // Rounded first, so 119.7 s with no places gives "02:00", not "01:60".
+        seconds = Math.Round(seconds, places, MidpointRounding.AwayFromZero);
         int minutes = (int)Math.Floor(seconds / 60d);
         // rest is fractional and keeps its decimals: 125.5 s with places 1 gives "02:05.5".
         double rest = seconds % 60d;
