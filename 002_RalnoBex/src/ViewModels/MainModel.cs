@@ -28,7 +28,7 @@ public partial class MainModel : ObservableObject, IDisposable
     private readonly DispatcherTimer _timer = new() { Interval = TimeSpan.FromMilliseconds(100) };
 
     [ObservableProperty] private string? _bookmarkPath;
-    [ObservableProperty] private string _fileSystemDrive = Environment.CurrentDirectory;
+    [ObservableProperty] private string _fileSystemDrive = Path.GetPathRoot(Environment.CurrentDirectory)!;
     [ObservableProperty]
     [NotifyPropertyChangedFor(nameof(Directories), nameof(Files))]
     private string _fileSystemPath = Environment.CurrentDirectory;
