@@ -18,7 +18,8 @@ public class WindowsMediaPlayer : PlayerBase
     protected override bool InternalOpen(string path)
     {
         // MediaPlayer opens asynchronously: a file it cannot play is reported later by MediaFailed.
-        _player.Open(new Uri(System.IO.Path.GetFullPath(path)));
+        // A playlist entry may be a URI (file:///..., http://...): it opens as it is, and a plain path as a full path.
+        _player.Open(Uri.TryCreate(path, UriKind.Absolute, out var uri) ? uri : new Uri(System.IO.Path.GetFullPath(path)));
         return true;
     }
 
