@@ -62,6 +62,20 @@ public class CollectionTests
         queue.Capacity = 0;                       // raised to 1
         Assert.Equal((1, true), (queue.Capacity, queue.IsFull));
         Assert.Equal([3], queue);
+
+        queue.Capacity = 4;                       // two threads enqueue at once, then the last four stay
+        var threads = new[] { new Thread(Fill), new Thread(Fill) };
+        Array.ForEach(threads, t => t.Start());
+        Array.ForEach(threads, t => t.Join());
+        foreach (var i in new[] { -1, -2, -3, -4 })
+            queue.Enqueue(i);
+        Assert.Equal([-1, -2, -3, -4], queue);
+
+        void Fill()
+        {
+            for (var i = 0; i < 1_000_000; i++)
+                queue.Enqueue(i);
+        }
     }
 #pragma warning restore CS0618
 }

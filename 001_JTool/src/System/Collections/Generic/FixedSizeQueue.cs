@@ -66,12 +66,9 @@ public class FixedSizeQueue<T> : Queue<T>
     /// </remarks>
     public new void Enqueue(T item)
     {
-        // The item is added before the lock is taken, so one extra item can be visible for a
-        // moment before the trimming runs.
-        base.Enqueue(item);
-
         lock (LOCK)
         {
+            base.Enqueue(item);
             while (Count > _capacity) Dequeue();
         }
     }
