@@ -5,8 +5,8 @@ namespace Tests;
 
 public class PlaylistTests
 {
-    // '&', quotes and '<' test the XML escaping, the comma mpcpl's split, 'ü' the encoding.
-    static readonly string[] Entries = [@"C:\Music\Tom & Jerry, ""live"".mp3", "/music/ünï <y>.flac", "http://host/s.mp3"];
+    // '&', quotes and '<' test the XML escaping, the comma mpcpl's split, '=' pls's, 'ü' the encoding.
+    static readonly string[] Entries = [@"C:\Music\Tom & Jerry, ""live"".mp3", "/music/ünï <y>.flac", "http://host/s.mp3?id=1"];
 
     public static TheoryData<string, IFormatter> Formats => new()
     {

@@ -35,8 +35,8 @@ namespace JTool.Media.Playlists.Formatters
             while (!reader.EndOfStream) {
                 var flag = reader.ReadLine()?.Trim();
                 if (string.IsNullOrWhiteSpace(flag) is false && flag.StartsWith("File", StringComparison.CurrentCultureIgnoreCase)) {
-                    var tmp = flag.Split('=');
-                    // Lines with more than one '=' are skipped, so a path containing '=' is lost.
+                    var tmp = flag.Split('=', 2);
+                    // Only the first '=' splits, so a path containing '=' is kept whole.
                     // Lines starting with "File" also match NumberOfEntries only if their prefix
                     // is File, so other keys are ignored.
                     if (tmp.Length == 2) {
