@@ -41,7 +41,7 @@ namespace JTool.Media.Playlists.Formatters
                 writer.WriteLine(this.ExportHeaderXml);
                 foreach (var item in list) {
                     // Items are HTML-encoded before being put into the template, so characters
-                    // such as '&' and '"' cannot break the markup. Import decodes them again.
+                    // such as '&' and '"' cannot break the markup. The XML parser decodes them again on import.
                     writer.WriteLine(string.Format(this.ExportItemXml, System.Net.WebUtility.HtmlEncode(item)));
                 }
 
@@ -74,9 +74,8 @@ namespace JTool.Media.Playlists.Formatters
                 nodes = doc.SelectNodes(this.ImportXPath, manager);
             }
 
-            // InnerText is already decoded by the XML parser, so HtmlDecode applies a second round
-            // of decoding. An entity written as text, such as "&amp;amp;", comes back as "&".
-            return nodes?.OfType<XmlNode>().Select(n => System.Net.WebUtility.HtmlDecode(n.InnerText)) ?? [];
+            // InnerText is already decoded by the XML parser.
+            return nodes?.OfType<XmlNode>().Select(n => n.InnerText) ?? [];
         }
     }
 }
