@@ -1,6 +1,7 @@
 extern alias RalnoBex4;
 
 using RalnoBex4::RalnoBex;
+using RalnoBex4::RalnoBex.Utilities;
 using RalnoBex4::RalnoBex.ViewModels;
 
 namespace Tests;
@@ -123,6 +124,15 @@ public sealed class PlaylistModelTests : IDisposable
 
         Assert.True(Walk(_m.GetNextMedia, 3).ToHashSet().SetEquals(_m.Items));
         Assert.Null(_m.GetNextMedia());
+    }
+
+    [Fact]
+    public void ShuffleHelperPlaysEveryItemInsertedBeforeAnyIsCurrent()
+    {
+        var shuffle = new ShuffleListHelper();
+        shuffle.Insert(_m.Items);
+        Assert.True(Walk(() => shuffle.MoveNext(false), N).ToHashSet().SetEquals(_m.Items));
+        Assert.Null(shuffle.MoveNext(false));
     }
 
     [Theory]

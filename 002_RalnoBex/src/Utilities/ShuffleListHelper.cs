@@ -105,8 +105,6 @@ class ShuffleListHelper
 
         InsertIntoUnplayed(shuffled.Take(allowed));
         InsertIntoPlayed(shuffled.Skip(allowed));
-
-        _currentNode ??= LIST.First;
     }
 
     public void Remove(PlaylistItemModel item)
