@@ -109,6 +109,7 @@ public partial class DebugModel : ObservableObject {
         }
 
         if (IsThreadCountShown) {
+            PROC.Refresh();
             ThreadCount = PROC.Threads.Count;
         }
 
