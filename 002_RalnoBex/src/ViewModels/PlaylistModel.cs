@@ -110,6 +110,8 @@ public partial class PlaylistModel : ObservableObject
 
         Items.RemoveAt(index);
         IsDirty = true;
+        if (index <= _currentIndex)
+            _currentIndex--;
 
         // Drop the removed index, then shift every higher index down one so each entry still
         // points at the same item. For example, after removing index 2, entry 5 becomes 4.
@@ -130,6 +132,12 @@ public partial class PlaylistModel : ObservableObject
         Items.RemoveAt(data.oldIndex);
         Items.Insert(data.newIndex, item);
         IsDirty = true;
+        if (_currentIndex == data.oldIndex)
+            _currentIndex = data.newIndex;
+        else if (data.oldIndex < _currentIndex && _currentIndex <= data.newIndex)
+            _currentIndex--;
+        else if (data.newIndex <= _currentIndex && _currentIndex < data.oldIndex)
+            _currentIndex++;
     }
 
     public void ClearList()
@@ -153,6 +161,7 @@ public partial class PlaylistModel : ObservableObject
         if (success)
         {
             File = path;
+            IsDirty = false;
             UpdateStatus(nameof(Resources.PlaylistLoadedStatus), NotifyType.Success, [path]);
         }
         else
@@ -315,10 +324,10 @@ public partial class PlaylistModel : ObservableObject
     {
         switch (Utility.ShowQuestionDialog(nameof(Resources.PlaylistModifiedMessage), true))
         {
-            // Yes and No both let the caller continue; any other result cancels.
+            // Yes lets the caller continue once the list is saved, No at once; any other result cancels.
             case MessageBoxResult.Yes:
                 Save();
-                return true;
+                return !IsDirty;
             case MessageBoxResult.No:
                 return true;
             default:
