@@ -286,7 +286,7 @@ internal static class NativeMethods
             // that fails, processes with the same name are searched, skipping this process's own
             // window.
             using var mmf = System.IO.MemoryMappedFiles.MemoryMappedFile.OpenExisting(@"RalnoBex4");
-            var accessor = mmf.CreateViewAccessor();
+            using var accessor = mmf.CreateViewAccessor();
 
             IntPtr ptr = (IntPtr)accessor.ReadInt64(position: 0);
 

@@ -49,7 +49,7 @@ static partial class FFmpegHelper
         {
             string bmpPath = folder + "1.bmp";
 
-            Process? proc = Process.Start(new ProcessStartInfo(FFMPEG_PATH)
+            using Process? proc = Process.Start(new ProcessStartInfo(FFMPEG_PATH)
             {
                 ArgumentList = { "-nostats", "-y", "-i", path, "-filter_complex", "showspectrumpic=s=60x2205:legend=0,format=gray", bmpPath },
                 UseShellExecute = false,
@@ -127,9 +127,7 @@ static partial class FFmpegHelper
         if (Exist == false || File.Exists(file) == false)
             return null;
 
-        Process? proc = null;
-
-        proc = Process.Start(new ProcessStartInfo(FFMPEG_PATH)
+        using Process? proc = Process.Start(new ProcessStartInfo(FFMPEG_PATH)
         {
             ArgumentList = { "-nostats", "-vn", "-i", file, "-af", "volumedetect", "-f", "null", "-" },
             UseShellExecute = false,
