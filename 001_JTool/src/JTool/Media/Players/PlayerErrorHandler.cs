@@ -1,6 +1,6 @@
 namespace JTool.Media.Players;
 
 /// <summary>
-/// The delegate that is attached to <see cref="IPlayer.ErrorAcquired"/> event.
+/// The delegate that is attached to <see cref="PlayerBase.Error"/> event.
 /// </summary>
 public delegate void PlayerErrorHandler(object sender, ErrorEventArgs e);

@@ -39,21 +39,21 @@ namespace JTool.Media.Playlists.Formatters
         protected virtual IFormatter DetermineFormatterViaContent(string path)
         {
             using (StreamReader reader = new(path)) {
-                string flag;
+                string line;
                 do {
                     // Blank lines are skipped, so the format marker may sit after leading empty
                     // lines.
-                    flag = reader.ReadLine()?.Trim();
+                    line = reader.ReadLine()?.Trim();
                 }
                 while
-                (string.IsNullOrEmpty(flag) && reader.EndOfStream is false);
+                (string.IsNullOrEmpty(line) && reader.EndOfStream is false);
 
                 // Only the first four characters of the first non-blank line are compared,
                 // case-insensitively. A file whose first line is shorter than four characters is
                 // read as plain text.
-                return flag is null || flag.Length < 4
+                return line is null || line.Length < 4
                      ? new PlainTextFormatter()
-                     : flag[..4].ToUpper() switch
+                     : line[..4].ToUpper() switch
                        {
                            "<ASX" => new AsxFormatter(),
                            "#EXT" => new M3UFormatter(),

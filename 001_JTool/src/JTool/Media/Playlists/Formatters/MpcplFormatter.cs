@@ -37,18 +37,18 @@ namespace JTool.Media.Playlists.Formatters
             using var reader = new StreamReader(path);
             List<string> list = [];
             while (!reader.EndOfStream) {
-                var flag = reader.ReadLine()?.Trim();
+                var line = reader.ReadLine()?.Trim();
                 // Only filename lines are kept, and their order in the file is the order of the
                 // entries, whatever their numbers.
-                if (string.IsNullOrWhiteSpace(flag) is false && flag.Contains(",filename,")) {
-                    var tmp = flag.Split(',');
-                    if (tmp.Length == 3) {
-                        list.Add(tmp[2]);
+                if (string.IsNullOrWhiteSpace(line) is false && line.Contains(",filename,")) {
+                    var parts = line.Split(',');
+                    if (parts.Length == 3) {
+                        list.Add(parts[2]);
                     }
-                    else if (tmp.Length > 3) {
+                    else if (parts.Length > 3) {
                         // A path that contains commas is joined back together from the third field
                         // onward.
-                        list.Add(string.Join(",", tmp, 2, tmp.Length - 2));
+                        list.Add(string.Join(",", parts, 2, parts.Length - 2));
                     }
                 }
             }

@@ -33,14 +33,14 @@ namespace JTool.Media.Playlists.Formatters
             using var reader = new StreamReader(path);
             List<string> list = [];
             while (!reader.EndOfStream) {
-                var flag = reader.ReadLine()?.Trim();
-                if (string.IsNullOrWhiteSpace(flag) is false && flag.StartsWith("File", StringComparison.CurrentCultureIgnoreCase)) {
-                    var tmp = flag.Split('=', 2);
+                var line = reader.ReadLine()?.Trim();
+                if (string.IsNullOrWhiteSpace(line) is false && line.StartsWith("File", StringComparison.CurrentCultureIgnoreCase)) {
+                    var parts = line.Split('=', 2);
                     // Only the first '=' splits, so a path containing '=' is kept whole.
                     // Lines starting with "File" also match NumberOfEntries only if their prefix
                     // is File, so other keys are ignored.
-                    if (tmp.Length == 2) {
-                        list.Add(tmp[1]);
+                    if (parts.Length == 2) {
+                        list.Add(parts[1]);
                     }
                 }
             }

@@ -53,14 +53,14 @@ namespace JTool.Media.Playlists.Formatters
             using var reader = new StreamReader(path);
             List<string> list = [];
             while (!reader.EndOfStream) {
-                var flag = reader.ReadLine()?.Trim();
+                var line = reader.ReadLine()?.Trim();
                 // Lines are trimmed and then dropped if blank, if contained anywhere in Header or
                 // Footer, or if they start with the comment prefix.
-                if (string.IsNullOrWhiteSpace(flag) is false
-                    && Header.Contains(flag) is false
-                    && Footer.Contains(flag) is false
-                    && (CommentStartWith is not { Length: > 0 } || flag.StartsWith(CommentStartWith) is false)) {
-                    list.Add(flag);
+                if (string.IsNullOrWhiteSpace(line) is false
+                    && Header.Contains(line) is false
+                    && Footer.Contains(line) is false
+                    && (CommentStartWith is not { Length: > 0 } || line.StartsWith(CommentStartWith) is false)) {
+                    list.Add(line);
                 }
             }
 
