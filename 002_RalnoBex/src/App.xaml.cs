@@ -149,11 +149,9 @@ internal static class Global
 
     private static IntPtr WindowHook(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
     {
-        const long WM_COPYDATA = 0x004AL;
-
         // The payload is a UTF-16 path sent by SendMediaPath from a second instance; playlists are
         // checked first because ".m3u8" counts as both a playlist and a media file.
-        if (msg == WM_COPYDATA)
+        if (msg == NativeMethods.WM_COPYDATA)
         {
             CopyData? cd = CopyData.FromIntPtr(lParam);
             string? data = cd?.ToDataString();

@@ -16,9 +16,9 @@ namespace RalnoBex.ValueConverters
             return s switch
             {
                 nameof(AppearanceType.Theme)          => t == AppearanceType.Theme,
-                "PrimaryColor"                        => t != 0,
-                "SecondaryColor"                      => t != 0 && t != AppearanceType.Monochrome,
-                "LuminanceMode"                       => t != 0,
+                "PrimaryColor"                        => t != AppearanceType.Theme,
+                "SecondaryColor"                      => t != AppearanceType.Theme && t != AppearanceType.Monochrome,
+                "LuminanceMode"                       => t != AppearanceType.Theme,
                 _ => false
             };
         }
