@@ -49,16 +49,16 @@ namespace RalnoBex.Settings
         /// </summary>
         public static explicit operator MainModel(Setting s)
         {
-            var s1 = s.Player;
+            var player = s.Player;
             // Player settings are split: display and path values go on MainModel itself, audio
             // values on a new PlayerHelper.
-            var m = new MainModel()
+            return new MainModel()
             {
-                BookmarkPath = s1.BookmarkPath,
-                FileSystemDrive = s1.FileSystemDrive,
-                FileSystemPath = s1.FileSystemPath,
-                TimeFormatDisplayHour = s1.DisplayHour,
-                TimeFormatDecimalPlaces = s1.DisplayDecimalPlaces,
+                BookmarkPath = player.BookmarkPath,
+                FileSystemDrive = player.FileSystemDrive,
+                FileSystemPath = player.FileSystemPath,
+                TimeFormatDisplayHour = player.DisplayHour,
+                TimeFormatDecimalPlaces = player.DisplayDecimalPlaces,
                 IconSet = s.General.IconSet,
                 Language = s.General.Language,
                 Appearance = (AppearanceModel)s.Appearance,
@@ -71,14 +71,13 @@ namespace RalnoBex.Settings
                 Notifier = (NotifierModel)s.Notifier,
                 Player = new PlayerHelper(Global.Player)
                 {
-                    Balance = s1.Balance,
-                    Speed = s1.PlaySpeed,
-                    Volume = s1.Volume,
+                    Balance = player.Balance,
+                    Speed = player.PlaySpeed,
+                    Volume = player.Volume,
                 },
                 Playlist = (PlaylistModel)s.Playlist,
                 Ui = (UiModel)s.Ui
             };
-            return m;
         }
 
         /// <summary>
@@ -87,9 +86,9 @@ namespace RalnoBex.Settings
         /// </summary>
         public static explicit operator Setting(MainModel m)
         {
-            var m1 = m.Player;
+            var player = m.Player;
             // General fields are gathered from both MainModel and its Debug model.
-            var s = new Setting()
+            return new Setting()
             {
                 Appearance = (AppearanceSetting)m.Appearance,
                 General = new GeneralSetting()
@@ -108,14 +107,13 @@ namespace RalnoBex.Settings
                     FileSystemPath = m.FileSystemPath,
                     DisplayHour = m.TimeFormatDisplayHour,
                     DisplayDecimalPlaces = m.TimeFormatDecimalPlaces,
-                    Balance = m1.Balance,
-                    PlaySpeed = m1.Speed,
-                    Volume = m1.Volume
+                    Balance = player.Balance,
+                    PlaySpeed = player.Speed,
+                    Volume = player.Volume
                 },
                 Playlist = (PlaylistSetting)m.Playlist,
                 Ui = (UiSetting)m.Ui
             };
-            return s;
         }
     }
 }

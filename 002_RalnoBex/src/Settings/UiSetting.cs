@@ -58,7 +58,7 @@ namespace RalnoBex.Settings
         /// </summary>
         public static explicit operator UiModel(UiSetting s)
         {
-            var m = new UiModel
+            return new UiModel
             {
                 DirectoryTreeWidth = new GridLength(s.DirectoryTreeWidth, GridUnitType.Star),
                 FileListWidth = new GridLength(s.FileListWidth, GridUnitType.Star),
@@ -74,7 +74,6 @@ namespace RalnoBex.Settings
                 WindowHeight = s.WindowSize.Height,
                 WindowWidth = s.WindowSize.Width
             };
-            return m;
         }
 
         /// <summary>
@@ -83,7 +82,7 @@ namespace RalnoBex.Settings
         /// </summary>
         public static explicit operator UiSetting(UiModel m)
         {
-            var s = new UiSetting
+            return new UiSetting
             {
                 DirectoryTreeWidth = m.DirectoryTreeWidth.Value,
                 FileListWidth = m.FileListWidth.Value,
@@ -95,7 +94,6 @@ namespace RalnoBex.Settings
                 WindowPosition = new Point(m.WindowLeft, m.WindowTop),
                 WindowSize = new Size(m.WindowWidth, m.WindowHeight)
             };
-            return s;
         }
     }
 }
