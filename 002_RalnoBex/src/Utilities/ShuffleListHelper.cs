@@ -16,7 +16,7 @@ class ShuffleListHelper
     {
         Clear();
 
-        foreach (PlaylistItemModel item in items.OrderBy(_ => R.Next()))
+        foreach (PlaylistItemModel item in items.OrderBy(_ => RANDOM.Next()))
         {
             LIST.AddLast(item);
         }
@@ -101,7 +101,7 @@ class ShuffleListHelper
         int allowed = Math.Min(CountUnplayed(),
             (int)Math.Floor(items.Count * MAX_UNPLAY_RATIO));
 
-        var shuffled = items.OrderBy(_ => R.Next()).ToArray();
+        var shuffled = items.OrderBy(_ => RANDOM.Next()).ToArray();
 
         InsertIntoUnplayed(shuffled.Take(allowed));
         InsertIntoPlayed(shuffled.Skip(allowed));
@@ -177,7 +177,7 @@ class ShuffleListHelper
         return candidates.Count == 0 ? null : candidates[Random.Shared.Next(candidates.Count)];
     }
 
-    readonly Random R = new Random();
+    readonly Random RANDOM = new Random();
     readonly LinkedList<PlaylistItemModel> LIST = [];
     LinkedListNode<PlaylistItemModel>? _currentNode;
 }

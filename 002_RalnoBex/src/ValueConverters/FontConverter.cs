@@ -9,9 +9,9 @@ namespace RalnoBex.ValueConverters
     /// </summary>
     internal class FontConverter : IMultiValueConverter
     {
-        public object Convert(object[] v, Type t, object p, System.Globalization.CultureInfo c)
+        public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            if (v[0] is not FontFamily f || v[1] is not double d)
+            if (values[0] is not FontFamily f || values[1] is not double d)
                 return Binding.DoNothing;
             // A size of 12.5 with Arial gives "Arial 12.5pt"; at most two decimals are shown.
             return $"{f} {d:0.##}pt";

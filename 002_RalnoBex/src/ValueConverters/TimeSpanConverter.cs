@@ -8,16 +8,16 @@ namespace RalnoBex.ValueConverters
     /// </summary>
     internal class TimeSpanConverter : IValueConverter
     {
-        public object Convert(object v, Type t, object p, System.Globalization.CultureInfo c)
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            if (v is not double d)
+            if (value is not double d)
                 return Binding.DoNothing;
             return TimeSpan.FromSeconds(d);
         }
 
-        public object ConvertBack(object v, Type t, object p, System.Globalization.CultureInfo c)
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            if (v is not TimeSpan d)
+            if (value is not TimeSpan d)
                 return Binding.DoNothing;
             return d.TotalSeconds;
         }

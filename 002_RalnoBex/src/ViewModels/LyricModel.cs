@@ -95,9 +95,9 @@ public partial class LyricModel : ObservableObject
 
         // Primary.Offset is in milliseconds and the popup shows it in seconds. Example: 250
         // becomes 0.25. The old value is kept so the popup can show both before and after.
-        var x = Primary.Offset;
+        var previous = Primary.Offset;
         Primary.Offset += t;
-        Popup("LyricOffsetChangedStatus", NotifyType.Information, x / 1000.0, Primary.Offset / 1000.0);
+        Popup("LyricOffsetChangedStatus", NotifyType.Information, previous / 1000.0, Primary.Offset / 1000.0);
     }
 
     [RelayCommand]

@@ -46,17 +46,17 @@ public partial class ResourceItemModel : CommunityToolkit.Mvvm.ComponentModel.Ob
         {
             // Keys are the type plus a field name, so type "Skin" reads "SkinAuthor", "SkinName"
             // and so on. A value of another runtime type is skipped and its property stays null.
-            string tykey = Type + "Author";
-            if(dict.Contains(tykey) && dict[tykey] is string author) Author = author;
-            tykey = Type + "Name";
-            if(dict.Contains(tykey) && dict[tykey] is string name) Name = name;
-            tykey = Type + "Revision";
+            string typeKey = Type + "Author";
+            if(dict.Contains(typeKey) && dict[typeKey] is string author) Author = author;
+            typeKey = Type + "Name";
+            if(dict.Contains(typeKey) && dict[typeKey] is string name) Name = name;
+            typeKey = Type + "Revision";
             // Revision must be stored as an int; a string such as "3" is not converted.
-            if(dict.Contains(tykey) && dict[tykey] is int revision) Revision = revision;
-            tykey = Type + "Date";
-            if(dict.Contains(tykey) && dict[tykey] is DateTime date) Date = date;
-            tykey = Type + "ForVersion";
-            if(dict.Contains(tykey) && dict[tykey] is string forversion) ForVersion = forversion;
+            if(dict.Contains(typeKey) && dict[typeKey] is int revision) Revision = revision;
+            typeKey = Type + "Date";
+            if(dict.Contains(typeKey) && dict[typeKey] is DateTime date) Date = date;
+            typeKey = Type + "ForVersion";
+            if(dict.Contains(typeKey) && dict[typeKey] is string forversion) ForVersion = forversion;
         }
     }
 
